@@ -1,0 +1,62 @@
+using Microsoft.Practices.Unity;
+using Inter.Net.Logging;
+using Inter.Net.Support.Files;
+using Inter.Net.Controller;
+using Inter.Net.Resources;
+using Inter.Net.Implementations;
+using Inter.Net.Configuration;
+using Inter.Net.ClrOrm;
+using Inter.Net.ClrOrm.Sqlite;
+using Inter.Net.Database;
+
+namespace Inter.Net.Startup
+{
+	public static class Bootstrapper
+	{
+		[System.Diagnostics.DebuggerBrowsable (System.Diagnostics.DebuggerBrowsableState.Never)]
+		static UnityContainer container = new UnityContainer ();
+
+		static public UnityContainer ApplicationScope {
+			get {
+				return container;
+			}
+		}
+
+		static public void Initialize ()
+		{
+			ILogger l = new ConsoleLoggerWithTextDump ();
+			Register (l);
+
+			var config_provider = new ConfigurationProvider ();
+			config_provider.SetConfiguration (ServerConfiguration.Deserialize ("Configuration/config.json".ToPath ()));
+			Register<IConfigurationProvier> (config_provider, new ContainerControlledLifetimeManager ());
+
+			IModelProvider model = new ModelProvider (new System.IO.DirectoryInfo (config_provider.Configuration.DbRoot));
+			Register (model);
+
+			IRepositoryProvider rep = new RepositoryProvider (model);
+			Register (rep);
+
+			Register<IContextDispatcher> (new DefaultContextDispatcher (l, config_provider));
+			IDatasourceProvider sql_provider = new SqliteConnectionProvider (config_provider.Configuration.ConnectionString);
+			var app_data = new ApplicationResources (rep, sql_provider);
+			Register (app_data);
+
+			ControllerService.Components = ApplicationScope;
+
+			ApplicationScope.RegisterType<Inter.Net.Server.IWebServer, Inter.Net.Server.WebServer> (
+				new ContainerControlledLifetimeManager ());
+
+			ApplicationScope.RegisterType<WebFileListener> (new ContainerControlledLifetimeManager ());
+		}
+
+		internal static void Register<T> (T item, LifetimeManager manager = null)
+		{
+			LifetimeManager m = manager;
+			if (manager == null) {
+				m = new ContainerControlledLifetimeManager ();
+			}
+			ApplicationScope.RegisterInstance (item, m);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System.Reflection;
+
+namespace Inter.Net.ClrOrm
+{
+    public interface IModelProvider
+    {
+        Assembly GetModelsAssembly();
+    }
+}

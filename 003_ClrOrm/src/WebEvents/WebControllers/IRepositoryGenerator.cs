@@ -1,0 +1,7 @@
+namespace Inter.Net.ClrOrm
+{
+    public interface IRepositoryGenerator
+    {
+        ICrudRepository<T> GenerateRepository<T>();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Inter.Net.Controller
+{
+    public interface IWebDecorator {
+        void Bind(IWebController controller);
+    }
+}

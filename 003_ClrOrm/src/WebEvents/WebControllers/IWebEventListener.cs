@@ -1,0 +1,12 @@
+using Inter.Net.HttpEvents;
+
+namespace Inter.Net.Controller
+{
+    public interface IWebEventListener
+    {
+        IWebController Controller { get; }
+
+        void Subscribe(IWebController controller);
+        void Unsubscribe();
+    }
+}

@@ -1,7 +1,7 @@
 using System;
 using Inter.Net.Logging;
 using Inter.Net.Server;
-using Microsoft.Practices.Unity;
+using Unity;
 using Inter.Net.Startup;
 namespace Inter.Net
 {

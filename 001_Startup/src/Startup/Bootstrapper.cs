@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Inter.Net.Logging;
 using Inter.Net.Support.Files;
 using Inter.Net.Controller;
@@ -56,7 +57,7 @@ namespace Inter.Net.Startup
 			if (manager == null) {
 				m = new ContainerControlledLifetimeManager ();
 			}
-			ApplicationScope.RegisterInstance (item, m);
+			ApplicationScope.RegisterInstance (item, (IInstanceLifetimeManager)m);
 		}
 	}
 }

@@ -46,7 +46,8 @@ namespace Inter.Net.ClrOrm
 
             Type repotype = compiler.GetAssembly(RepositoryTemplate).GetType(String.Format("Inter.Net.DynamicAssemblies.Repositories.{0}Repository", RepositoryType.Name));
 
-            return Activator.CreateInstance(repotype, new object[] { provider });
+            repository = Activator.CreateInstance(repotype, new object[] { provider });
+            return repository;
 
         }
 

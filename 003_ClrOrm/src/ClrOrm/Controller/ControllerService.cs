@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using System.Linq;
 using Inter.Net.HttpEvents;
-using Microsoft.Practices.Unity;
+using Unity;
 using Inter.Net.Interop;
 using Inter.Net.Resources;
 using System.Collections.Generic;

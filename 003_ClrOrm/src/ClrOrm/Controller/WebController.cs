@@ -49,6 +49,7 @@ namespace Inter.Net.Controller
                 case "POST": controller.Post?.Invoke(context); break;
                 case "PUT": controller.Put?.Invoke(context); break;
                 case "DELETE": controller.Delete?.Invoke(context); break;
+                case "PATCH": controller.Patch?.Invoke(context); break;
                 default: throw new ArgumentException("No matching event for http method");
             }
             return controller;

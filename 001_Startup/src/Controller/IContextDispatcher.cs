@@ -1,0 +1,9 @@
+using System.Net;
+
+namespace Inter.Net.Controller
+{
+	public interface IContextDispatcher
+	{
+		void Dispatch (HttpListenerContext context);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Inter.Net.Logging
+{
+	public interface ILogger
+	{
+		void Log (string message);
+	}
+}

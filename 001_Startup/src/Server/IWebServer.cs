@@ -1,0 +1,7 @@
+namespace Inter.Net.Server
+{
+	public interface IWebServer
+	{
+		void Start ();
+	}
+}

@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace Inter.Net.Database
+{
+    public interface IDatasourceProvider
+    {
+        IDbConnection Connection { get; }
+    }
+}

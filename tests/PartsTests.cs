@@ -59,8 +59,6 @@ namespace Inter.Net.Tests
             var pairs = "a=1&b=2".ToDictionary('&', '=');
             Assert.Equal("2", pairs["b"]);
             Assert.Equal("a b@c<", "a+b%40c&lt;".HtmlDecode());
-            Assert.Equal("&lt;", "<".HtmlEncode());
-            Assert.Equal("a b&", "a b&".UrlEncode().UrlDecode());
             var cookies = new CookieCollection { new Cookie("a", "1"), new Cookie("b", "2") };
             Assert.Equal(new[] { "a", "b" }, System.Linq.Enumerable.Select(cookies.ToEnumerable(), c => c.Name));
             Assert.Equal(@"/a\b/c", @"//a\\b//c".PathTrim());

@@ -28,7 +28,6 @@ namespace Inter.Net.Controller
 		public void Dispatch (HttpListenerContext context)
 		{
 			var args = new HttpEventArgs (context);
-			args.Parameters = new EventParams (new string[0], context.Request.QueryString);
 			try {
 				var controller = context.Request.GetRequestUrl ()
 					.GetWebFileSystemInfo (configProvider.Configuration.WebRoot, args)

@@ -9,6 +9,7 @@ namespace Inter.Net.HttpEvents
             Request = context.Request;
             Response = context.Response;
             Authentication = new AuthenticationMetadata();
+            Parameters = new EventParams(new string[0], context.Request.QueryString);
         }
 
         public HttpListenerRequest Request { get; private set; }

@@ -16,14 +16,17 @@ namespace Inter.Net.Tests
     public class PartsTests
     {
         [Fact]
-        public void InitConfigWritesWhatDeserializeReads()
+        public void InitConfigWritesWhatDeserializeReadsAndKeepsAnExistingFile()
         {
-            ServerConfiguration.InitConfig();
+            ServerConfiguration.InitConfig(true);
             var config = ServerConfiguration.Deserialize("Configuration/config.json");
             Assert.Equal(8080, config.Port);
             Assert.Equal("localhost", config.Home);
             Assert.Equal("../../../../web_source_dev/", config.WebRoot);
             Assert.Equal("Data Source=../../../../db_source_dev/data.db; Version=3;", config.ConnectionString);
+            File.WriteAllText("Configuration/config.json", "{ \"Port\": 1 }");
+            ServerConfiguration.InitConfig();
+            Assert.Equal(1, ServerConfiguration.Deserialize("Configuration/config.json").Port);
         }
 
         [Fact]
@@ -63,6 +66,9 @@ namespace Inter.Net.Tests
             Assert.Equal(new[] { "a", "b" }, System.Linq.Enumerable.Select(cookies.ToEnumerable(), c => c.Name));
             Assert.Equal(@"/a\b/c", @"//a\\b//c".PathTrim());
             Assert.Equal("/a/b/c", @"//a\\b//c".ToPath().ToString());
+            Assert.Equal(@"\\server\share\x", @"\\server\share\\x".PathTrim());
+            Assert.True("/".ToPath().DirectoryExists());
+            Assert.False(Path.Combine(Path.GetTempPath(), "no-such-folder").ToPath().DirectoryExists());
         }
     }
 }

@@ -46,6 +46,8 @@ namespace Inter.Net.Configuration
 
         public static void InitConfig(bool overwrite = false)
         {
+            if (!overwrite && File.Exists("Configuration/config.json".ToPath()))
+                return;
             ServerConfiguration config = new ServerConfiguration
             {
                 Port = 8080,

@@ -18,6 +18,7 @@ namespace Inter.Net.Support.Files
         public static string PathTrim(this string path)
         {
             var pt = path.Trim();
+            var share = pt.StartsWith(@"\\") ? @"\" : "";
             while (pt.Contains(@"\\") || pt.Contains(@"//"))
             {
 
@@ -30,7 +31,7 @@ namespace Inter.Net.Support.Files
                 while (pt.Contains(@"//"))
                     pt = pt.Replace(@"//", @"/");
             }
-            return pt;
+            return share + pt;
 
         }
 
@@ -50,7 +51,7 @@ namespace Inter.Net.Support.Files
                 return new FileInfo(_path).Exists;
             }
             public bool DirectoryExists() {
-                return new FileInfo(_path).Directory.Exists;
+                return new DirectoryInfo(_path).Exists;
             }
         }
         public class WindowsPath : DiskPath

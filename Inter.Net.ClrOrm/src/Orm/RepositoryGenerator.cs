@@ -17,10 +17,10 @@ namespace Inter.Net.ClrOrm
 
         private object repository;
 
-        public RepositoryGenerator(Assembly modelSourceAssembly, Type tRepository)
+        public RepositoryGenerator(Assembly modelSourceAssembly, Type repositoryType)
         {
             ModelSourceAssembly = modelSourceAssembly;
-            RepositoryType = tRepository;
+            RepositoryType = repositoryType;
         }
 
         public object GetRepository(IDatasourceProvider provider)

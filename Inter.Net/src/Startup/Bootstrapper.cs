@@ -25,22 +25,22 @@ namespace Inter.Net.Startup
 
 		static public void Initialize ()
 		{
-			ILogger l = new ConsoleLoggerWithTextDump ();
-			Register (l);
+			ILogger logger = new ConsoleLoggerWithTextDump ();
+			Register (logger);
 
 			var config_provider = new ConfigurationProvider ();
 			config_provider.SetConfiguration (ServerConfiguration.Deserialize ("Configuration/config.json".ToPath ()));
 			Register<IConfigurationProvier> (config_provider, new ContainerControlledLifetimeManager ());
 
-			IModelProvider model = new ModelProvider (new System.IO.DirectoryInfo (config_provider.Configuration.DbRoot));
-			Register (model);
+			IModelProvider model_provider = new ModelProvider (new System.IO.DirectoryInfo (config_provider.Configuration.DbRoot));
+			Register (model_provider);
 
-			IRepositoryProvider rep = new RepositoryProvider (model);
-			Register (rep);
+			IRepositoryProvider repository_provider = new RepositoryProvider (model_provider);
+			Register (repository_provider);
 
-			Register<IContextDispatcher> (new DefaultContextDispatcher (l, config_provider));
+			Register<IContextDispatcher> (new DefaultContextDispatcher (logger, config_provider));
 			IDatasourceProvider sql_provider = new SqliteConnectionProvider (config_provider.Configuration.ConnectionString);
-			var app_data = new ApplicationResources (rep, sql_provider);
+			var app_data = new ApplicationResources (repository_provider, sql_provider);
 			Register (app_data);
 
 			ControllerService.Components = ApplicationScope;

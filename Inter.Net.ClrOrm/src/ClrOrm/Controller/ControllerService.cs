@@ -38,7 +38,7 @@ namespace Inter.Net.Controller
             var items = directory.EnumerateFiles().Where(file => file.Extension == ".cs");
             foreach (FileInfo file in items)
             {
-                ApplicationResources r = Components.Resolve<ApplicationResources>();
+                ApplicationResources resources = Components.Resolve<ApplicationResources>();
                 StringBuilder builder = new StringBuilder(File.ReadAllText(file.FullName));
                 ICompiler runtimeCompiler;
                 var systemassemblies = new List<string>() {
@@ -49,7 +49,7 @@ namespace Inter.Net.Controller
                     {                          
                         typeof(HttpListenerContextExtensions).Assembly,
                         typeof(IWebEventListener).Assembly,
-                        r.Repositories.ModelAssembly,
+                        resources.Repositories.ModelAssembly,
                         typeof(IDatasourceProvider).Assembly,
                         typeof(ICrudRepository<>).Assembly,
                         typeof(Datamodel).Assembly,
@@ -57,7 +57,7 @@ namespace Inter.Net.Controller
                     };
                 var loadednamespaces = new List<string>() {
                         typeof(IWebEventListener).Namespace,
-                        r.Repositories.ModelAssembly.GetTypes().First().Namespace,
+                        resources.Repositories.ModelAssembly.GetTypes().First().Namespace,
                         typeof(IDatasourceProvider).Namespace,
                         typeof(ICrudRepository<>).Namespace,
                         typeof(Datamodel).Namespace,
@@ -77,7 +77,7 @@ namespace Inter.Net.Controller
                         }
                         catch (Exception)
                         {
-                            instance = (IWebEventListener)Activator.CreateInstance(t, new object[] { r });
+                            instance = (IWebEventListener)Activator.CreateInstance(t, new object[] { resources });
                         }
                         controller.Add(instance);
                     }

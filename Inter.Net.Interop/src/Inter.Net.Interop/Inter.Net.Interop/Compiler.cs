@@ -47,60 +47,60 @@ namespace Inter.Net.Interop
 
         public Assembly GetAssembly(string source, List<string> dlls, List<Assembly> assemblies, List<string> namespaces)
         {
-            var source1 = new StringBuilder(source);
+            var fullSource = new StringBuilder(source);
 
-            source1.Insert(0,  " ");
+            fullSource.Insert(0,  " ");
 
             if (namespaces != null)
             {
 
-                foreach (var n in namespaces)
+                foreach (var ns in namespaces)
                 {   
-                    source1.Insert(0, string.Format("using {0}; ", n) + Environment.NewLine);
+                    fullSource.Insert(0, string.Format("using {0}; ", ns) + Environment.NewLine);
                 }
             }
             
 
-            CSharpCodeProvider c = new CSharpCodeProvider();
+            CSharpCodeProvider provider = new CSharpCodeProvider();
             {
 
 
-                CompilerParameters cp = new CompilerParameters
+                CompilerParameters parameters = new CompilerParameters
                 {
                     GenerateExecutable = false,
                 };
 
                 // References to the required assemblies.
-                foreach (var n in dlls)
+                foreach (var dll in dlls)
                 {
-                    cp.ReferencedAssemblies.Add(n);
+                    parameters.ReferencedAssemblies.Add(dll);
                 }
 
                 if (assemblies != null)
                 {
-                    foreach (var n in assemblies)
+                    foreach (var assembly in assemblies)
                     {
-                        cp.ReferencedAssemblies.Add(n.Location);
+                        parameters.ReferencedAssemblies.Add(assembly.Location);
                     }
                 }
 
-                CompilerResults Results = c.CompileAssemblyFromSource(cp, source1.ToString());
-                if (Results.Errors.HasErrors)
+                CompilerResults results = provider.CompileAssemblyFromSource(parameters, fullSource.ToString());
+                if (results.Errors.HasErrors)
                 {
-                    Exception x = new AggregateException("Compiler Errors");
+                    Exception exception = new AggregateException("Compiler Errors");
 
-                    foreach (CompilerError error in Results.Errors)
+                    foreach (CompilerError error in results.Errors)
                     {
 
                         string[] sourceLines = source.Split('\n');
 
-                        var y = string.Format("Line {0},{1}      {2} {3}", error.Line, error.Column, error.ErrorText, Environment.NewLine);
+                        var message = string.Format("Line {0},{1}      {2} {3}", error.Line, error.Column, error.ErrorText, Environment.NewLine);
 
                         for (int i = -10; i < -3; i++)
                         {
                             if (i + error.Line > 0 && i + error.Line < sourceLines.Length -1)
                             {
-                                y += sourceLines[error.Line + i] + Environment.NewLine;
+                                message += sourceLines[error.Line + i] + Environment.NewLine;
                             }
                             else
                             {
@@ -110,12 +110,12 @@ namespace Inter.Net.Interop
 
 
 
-                        x = new AggregateException(y, x);
+                        exception = new AggregateException(message, exception);
                     }
-                    throw x;
+                    throw exception;
                 }
 
-                return Results.CompiledAssembly;
+                return results.CompiledAssembly;
             }
         }
     }

@@ -6,7 +6,7 @@ namespace Inter.Net.Support.Files
     public static class FilePathStringExtentions
     {
         public static DiskPath ToPath(this string path) {
-            if ((Environment.OSVersion.Platform == PlatformID.Win32NT))
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 return new WindowsPath(path);
             }

@@ -25,7 +25,7 @@ namespace Inter.Net.ClrOrm
 
         public object GetRepository(IDatasourceProvider provider)
         {
-            if ((dynamic)repository != null)
+            if (repository != null)
                 return repository;
 
             ICompiler compiler = new Compiler(new List<string>() {

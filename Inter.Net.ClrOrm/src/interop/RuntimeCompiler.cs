@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Reflection;
 using System.Collections.Generic;
 using Microsoft.CSharp;
@@ -21,7 +20,6 @@ namespace Inter.Net.Controller
 
         internal static Assembly BuildAssembly(string code, IEnumerable<string> assemblies = null)
         {
-            StringBuilder builder = new StringBuilder(code);
             var provider = new CSharpCodeProvider();
             CompilerParameters parameters = new CompilerParameters()
             {
@@ -40,7 +38,7 @@ namespace Inter.Net.Controller
             
                 
             var compiled = provider.CompileAssemblyFromSource(parameters, 
-                new string[] { builder.ToString() }
+                new string[] { code }
             );
 
             if (compiled.Errors.HasErrors)

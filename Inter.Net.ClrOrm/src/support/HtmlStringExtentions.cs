@@ -19,9 +19,7 @@ namespace Inter.Net.Extensions
             //our resident spaceman has arrived
             input = input.Replace("+", " ");
 
-            var result = HttpUtility.HtmlDecode(input);
-
-            return result;
+            return HttpUtility.HtmlDecode(input);
         }
 
         public static string UrlEncode(this string input)

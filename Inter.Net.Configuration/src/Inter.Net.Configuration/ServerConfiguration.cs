@@ -62,9 +62,7 @@ namespace Inter.Net.Configuration
 
         public static ServerConfiguration Deserialize(string path)
         {
-            var config = JsonConvert.DeserializeObject<ServerConfiguration>(File.ReadAllText(path));
-
-            return config;
+            return JsonConvert.DeserializeObject<ServerConfiguration>(File.ReadAllText(path));
         }
     }
 }

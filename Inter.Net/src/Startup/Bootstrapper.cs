@@ -53,11 +53,10 @@ namespace Inter.Net.Startup
 
 		internal static void Register<T> (T item, LifetimeManager manager = null)
 		{
-			LifetimeManager m = manager;
 			if (manager == null) {
-				m = new ContainerControlledLifetimeManager ();
+				manager = new ContainerControlledLifetimeManager ();
 			}
-			ApplicationScope.RegisterInstance (item, (IInstanceLifetimeManager)m);
+			ApplicationScope.RegisterInstance (item, (IInstanceLifetimeManager)manager);
 		}
 	}
 }

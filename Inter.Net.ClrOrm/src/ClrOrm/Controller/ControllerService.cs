@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Linq;
 using Inter.Net.HttpEvents;
 using Unity;
@@ -39,7 +38,7 @@ namespace Inter.Net.Controller
             foreach (FileInfo file in items)
             {
                 ApplicationResources resources = Components.Resolve<ApplicationResources>();
-                StringBuilder builder = new StringBuilder(File.ReadAllText(file.FullName));
+                string source = File.ReadAllText(file.FullName);
                 ICompiler runtimeCompiler;
                 var systemassemblies = new List<string>() {
                     "System.dll",
@@ -65,7 +64,7 @@ namespace Inter.Net.Controller
                         ,typeof(HttpEventArgs).Namespace
                     };
                 runtimeCompiler = new Compiler(systemassemblies, assemblies, loadednamespaces);
-                var compiledAssembly = runtimeCompiler.GetAssembly(builder.ToString());
+                var compiledAssembly = runtimeCompiler.GetAssembly(source);
                 foreach (Type t in compiledAssembly.GetTypes())
                 {
                     if (t.Name.EndsWith("Controller"))

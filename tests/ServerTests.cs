@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using Dapper;
 using Inter.Net.ClrOrm;
 using Inter.Net.Configuration;
+using Inter.Net.Logging;
 using Inter.Net.Resources;
 using Inter.Net.Server;
 using Inter.Net.Startup;
@@ -177,7 +178,7 @@ public class PrivateController : IWebEventListener
         public void ControllerThatDoesNotCompileAnswers500AndLogsTheLine()
         {
             Assert.Equal(HttpStatusCode.InternalServerError, Send("GET", "/bad/").StatusCode);
-            Assert.Matches(@"GET /bad/: System.AggregateException: Line \d+,\d+", File.ReadAllText("log.txt"));
+            Assert.Matches(@"GET /bad/: System.AggregateException: Line \d+,\d+", File.ReadAllText(ConsoleLoggerWithTextDump.DumpFile));
         }
 
         [Fact]

@@ -46,7 +46,8 @@ namespace Inter.Net.Configuration
 
         public static void InitConfig(bool overwrite = false)
         {
-            if (!overwrite && File.Exists("Configuration/config.json".ToPath()))
+            var path = "Configuration/config.json".ToPath();
+            if (!overwrite && File.Exists(path))
                 return;
             ServerConfiguration config = new ServerConfiguration
             {
@@ -57,7 +58,7 @@ namespace Inter.Net.Configuration
                 ConnectionString = "Data Source=" + ("../../../../db_source_dev/data.db").ToPath() + "; Version=3;"
             };
             var configText = JsonConvert.SerializeObject(config, Formatting.Indented);
-            File.WriteAllText("Configuration/config.json".ToPath(), configText);
+            File.WriteAllText(path, configText);
         }
 
         public static ServerConfiguration Deserialize(string path)
